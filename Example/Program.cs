@@ -118,11 +118,9 @@ namespace UnityGame.Example
                 if (parts.Count == 0) continue;
                 var rect = go.transform as RectTransform;
                 if (rect) parts.Add("at " + rect.anchoredPosition);
-                lines.Add(Path(go.transform) + ": " + string.Join(", ", parts));
+                lines.Add(Scenes.Path(go.transform) + ": " + string.Join(", ", parts));
             }
             return lines;
         }
-
-        static string Path(Transform t) { return t.parent ? Path(t.parent) + "/" + t.gameObject.name : t.gameObject.name; }
     }
 }

@@ -11,13 +11,7 @@ namespace UnityGame.Core
     {
         protected UnityAction _Update;
 
-        protected virtual void Update()
-        {
-            if (_Update != null)
-            {
-                _Update();
-            }
-        }
+        protected virtual void Update() { _Update?.Invoke(); }
 
         protected void NextFrameAction(UnityAction action)
         {

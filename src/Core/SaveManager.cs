@@ -78,10 +78,7 @@ namespace UnityGame.Core
         /// <summary>
         /// Drops the loaded data, so the next access reads the file again.
         /// </summary>
-        public static void Reload()
-        {
-            _Data = null;
-        }
+        public static void Reload() { _Data = null; }
 
         public void Save()
         {
@@ -95,10 +92,7 @@ namespace UnityGame.Core
 
         private static SaveData Load()
         {
-            if (_Data != null)
-            {
-                return _Data;
-            }
+            if (_Data != null) return _Data;
             if (File.Exists(FilePath))
             {
                 using (var stream = new FileStream(FilePath, FileMode.Open))
@@ -110,10 +104,7 @@ namespace UnityGame.Core
             {
                 _Data = new SaveData { Game = NewGame() };
             }
-            if (_Data.Config == null)
-            {
-                _Data.Config = new ConfigData();
-            }
+            _Data.Config = _Data.Config ?? new ConfigData();
             return _Data;
         }
 

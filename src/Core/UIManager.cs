@@ -50,10 +50,7 @@ namespace UnityGame.Core
             Refresh();
         }
 
-        public void SendEvent(UIEvent e)
-        {
-            _StreamEvent.OnNext(e);
-        }
+        public void SendEvent(UIEvent e) { _StreamEvent.OnNext(e); }
 
         /// <summary>
         /// Opens the UI whose object has this name, with fresh callbacks; null when there is none.
@@ -91,10 +88,7 @@ namespace UnityGame.Core
             }
         }
 
-        public void AddGachaTicket(int num)
-        {
-            SaveManager.Instance.Game.GachaTicket += num;
-        }
+        public void AddGachaTicket(int num) { SaveManager.Instance.Game.GachaTicket += num; }
 
         #region Sprite
         public Sprite GetRaritySprite(int rarity) { return Pick(_RaritySprite, rarity); }

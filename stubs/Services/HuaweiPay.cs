@@ -1,6 +1,8 @@
 // Stand-in for the Huawei billing SDK (HuaweiPay and its listener callbacks): no store here, so
-// every payment and every payment check answers "finished with an error" (unpaid).
+// every payment and every payment check answers "finished with an error" (unpaid), a frame
+// later, as the store's answer comes after the request.
 using System;
+using UniRx;
 
 /// <summary>What a payment request answered; the game polls isFinish.</summary>
 public class PayApiListenerCallBack
@@ -31,13 +33,13 @@ public static class HuaweiPay
     {
         callBack.reqID = reqId;
         callBack.isRetry = false;
-        callBack.isError = !AnswerPaid;
-        callBack.isFinish = true;
+        var paid = AnswerPaid;
+        Observable.ReturnUnit().DelayFrame(1).Subscribe(_ => { callBack.isError = !paid; callBack.isFinish = true; });
     }
 
     public static void PayDetail(string reqId, PayCheckListenerCallBack callBack)
     {
-        callBack.isError = !AnswerPaid;
-        callBack.isFinish = true;
+        var paid = AnswerPaid;
+        Observable.ReturnUnit().DelayFrame(1).Subscribe(_ => { callBack.isError = !paid; callBack.isFinish = true; });
     }
 }

@@ -23,9 +23,7 @@ namespace UnityGame.Core.UI
 
         protected PopupParam _PopupParam;
 
-        private UnityAction _Decide;
-        private UnityAction _Cancel;
-        private UnityAction _Close;
+        private UnityAction _Decide, _Cancel, _Close;
         private string _HeaderOverride;
 
         /// <summary>Larger for the UI opened later.</summary>
@@ -55,10 +53,7 @@ namespace UnityGame.Core.UI
             }
         }
 
-        protected virtual void OnDestroy()
-        {
-            All.Remove(this);
-        }
+        protected virtual void OnDestroy() { All.Remove(this); }
 
         /// <summary>Clears the callbacks, takes the parameter and opens.</summary>
         internal UIBase Open(PopupParam param)
@@ -109,19 +104,13 @@ namespace UnityGame.Core.UI
         protected virtual void PlaySeDecide()
         {
             var sound = SoundManager.Instance;
-            if (sound)
-            {
-                sound.PlaySeDecide();
-            }
+            if (sound) sound.PlaySeDecide();
         }
 
         private void RefreshManager()
         {
             var manager = UIManager.Instance;
-            if (manager)
-            {
-                manager.Refresh();
-            }
+            if (manager) manager.Refresh();
         }
     }
 
