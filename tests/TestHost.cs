@@ -17,7 +17,7 @@ namespace UnityGame.Tests
     public static class Game
     {
         /// <summary>Boots with an empty save folder; the boot scene is loaded.</summary>
-        public static void Boot()
+        public static void Boot(int w = 1080, int h = 1920)
         {
             var dir = Path.Combine(Path.GetTempPath(), "unitygame-tests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
@@ -25,16 +25,16 @@ namespace UnityGame.Tests
             RankingServer.Leaderboard.Clear();
             TutorialManager.IsTutorial = false;
             HuaweiPay.AnswerPaid = false;
-            Scenes.Boot();
+            Scenes.Boot(w, h);
         }
 
         /// <summary>
         /// Boots and reaches the title scene, past the tutorial and with no pending cutscene unless
         /// setup says otherwise; setup edits the save before the scene's scripts start.
         /// </summary>
-        public static void Title(Action<SaveManager.GameData> setup = null)
+        public static void Title(Action<SaveManager.GameData> setup = null, int w = 1080, int h = 1920)
         {
-            Boot();
+            Boot(w, h);
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 if (scene.name != "Title") return;

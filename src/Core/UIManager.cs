@@ -34,14 +34,18 @@ namespace UnityGame.Core
             game.StreamStatus.Where(s => s == GameStatus.Init).Subscribe(_ => _IsStageClear = false);
             game.StreamEvent.Where(e => e == GameEvent.StageClear).Subscribe(_ => _IsStageClear = true);
 
-            // A stage clear opens Result only after the clear event texts.
+            // A stage clear opens Result only after the clear event texts. Both open it a frame
+            // late: Review reads the counted play a frame after GameOver (before ResultEventEnd),
+            // and the Eventer advances the flags just after StageClearEventFinished.
             game.StreamStatus
                 .Where(s => s == GameStatus.GameOver)
                 .Where(_ => !_IsStageClear && !TutorialManager.IsTutorial)
+                .DelayFrame(1)
                 .Subscribe(_ => Show("Result", new PopupParam()));
             game.StreamEvent
                 .Where(e => e == GameEvent.StageClearEventFinished)
                 .Where(_ => _IsStageClear)
+                .DelayFrame(1)
                 .Subscribe(_ =>
                 {
                     _IsStageClear = false;

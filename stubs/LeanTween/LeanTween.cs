@@ -61,7 +61,7 @@ public class LTDescr
         _Passed += dt;
         while (_Time > 0 && _Passed >= _Time && _Loops > 1) { _Passed -= _Time; _Loops--; }
         float t = _Time > 0 ? Math.Min(_Passed / _Time, 1f) : 1f;
-        _Apply(_Shake ? (float)Math.Sin(t * 2 * Math.PI) : t);
+        _Apply(_Shake ? (t >= 1f ? 0f : (float)Math.Sin(t * 2 * Math.PI)) : t);
         return finished = t >= 1f;
     }
 }

@@ -27,6 +27,7 @@ namespace UnityGame.App.View
             {
                 // Cancels an ongoing shake so a new hit restarts from the saved position.
                 LeanTween.cancel(rect);
+                rect.anchoredPosition = pos;
                 LeanTween.move(rect, pos + _Amout, _Sec).setLoopCount(_Loop).setEaseShake();
             });
         }
