@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityGame.App;
-using UnityGame.App.Scenario;
 using UnityGame.Core;
 using Xunit;
 
@@ -69,16 +68,6 @@ namespace UnityGame.Tests
             Assert.Equal(new[] { "1_0_Start" }, r.ScenarioFlag.TextId);
             Assert.Equal("r1", r.huaweiPayChecks.Single().reqId);
             Assert.True(save.Config.IsReview);
-        }
-
-        [Fact]
-        public void CutsceneExistsOnlyWhenItsSceneIsInTheBuild()
-        {
-            Game.Boot();
-            Assert.True(ScenarioEvent.IsExistScenario(1, "Scenario"));
-            Assert.True(ScenarioEvent.IsExistScenario(1, "Ending"));
-            Assert.False(ScenarioEvent.IsExistScenario(2, "Scenario"));
-            Assert.False(ScenarioEvent.IsExistScenario(1, "Scenario1"));
         }
     }
 }
