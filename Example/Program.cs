@@ -89,6 +89,11 @@ namespace UnityGame.Example
             {
                 return "wrong argument for " + words[0] + ": " + (arg ?? "(none)");
             }
+            catch (Exception e)
+            {
+                // A script failed inside a call made for the missing stage code.
+                return "error: " + e.Message;
+            }
             return EngineHost.Errors.Count > errors ? "error: " + EngineHost.Errors.Last().Message : null;
         }
 
