@@ -28,7 +28,7 @@ namespace UnityGame.App
         /// <summary>Screen pixels to the 1080-wide design space.</summary>
         public static float ScalingWidth(float v)
         {
-            return v * 1080f / Screen.width;
+            return v * UnityGame.Utility.Resolution.ScreenW / Screen.width;
         }
     }
 }
