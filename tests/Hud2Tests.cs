@@ -70,9 +70,6 @@ namespace UnityGame.Tests
         {
             Title();
             var hud = Get<CanvasGroup>("CanvasHud");
-            G.SendPhaseGauge(new PhaseGauge.Data { BossPhaseIndex = { 1, 3 } });
-            G.SendTotalCoin(new CustomInteger(1));
-            G.SendCoin(new CustomInteger(1));
             G.SendStatus(GameStatus.GameOver);
             Run(0.55f);
             Eq(0, hud.alpha);

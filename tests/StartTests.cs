@@ -7,6 +7,7 @@ using UnityGame.App;
 using UnityGame.App.Tutorial;
 using UnityGame.App.View;
 using UnityGame.Core;
+using UnityGame.Example;
 using Xunit;
 using static UnityGame.Tests.Game;
 
@@ -14,20 +15,13 @@ namespace UnityGame.Tests
 {
     public class StartTests
     {
-        // The title past the start text; the stage code's gauge (bosses at phases 3, 5) and coins on Init.
-        internal static void Play(Action<SaveManager.GameData> setup = null, int phase = 0)
+        // The title past the start text, with what the example sends on Init.
+        internal static void Play(Action<SaveManager.GameData> setup = null)
         {
             Title(s =>
             {
                 s.ScenarioFlag.TextId.Add("1_0_Start");
                 setup?.Invoke(s);
-                var g = GameController.Instance;
-                g.StreamStatus.Where(x => x == GameStatus.Init).Subscribe(_ =>
-                {
-                    g.SendPhaseGauge(new PhaseGauge.Data { CurrentPhaseIndex = phase, BossPhaseIndex = { 2, 4 } });
-                    g.SendCoin(new CustomInteger(0));
-                    g.SendTotalCoin(new CustomInteger(0));
-                });
             });
             Frames(2);
         }
@@ -69,18 +63,19 @@ namespace UnityGame.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
-        // Init texts: a missing cutscene gives the start text; else the phases and bosses newly reached, each id once.
+        // Init texts: a missing cutscene gives the start text; else the phases and bosses (at phases 3, 6) newly reached, each id once.
         [Theory]
-        [InlineData(2, 1, 0, null, "1_0_Start")]
-        [InlineData(0, 2, 4, "1_0_Boss1_Encounter_Start", "1_0_Boss1_Encounter_Start 1_0_Phase3_Start 1_0_Boss1_Kill_Start 1_0_Boss2_Encounter_Start")]
-        [InlineData(0, 5, 4, null, "")]
-        public void InitShowsEachTextNewlyReachedOnce(int eventNo, int phaseNo, int phase, string seen, string ids)
+        [InlineData(2, 1, 1, null, "1_0_Start")]
+        [InlineData(0, 2, 6, "1_0_Boss1_Encounter_Start", "1_0_Boss1_Encounter_Start 1_0_Phase3_Start 1_0_Boss1_Kill_Start 1_0_Boss2_Encounter_Start")]
+        [InlineData(0, 5, 5, null, "")]
+        public void InitShowsEachTextNewlyReachedOnce(int eventNo, int phaseNo, int progressPhaseNo, string seen, string ids)
         {
             Play(s =>
             {
                 s.ScenarioFlag = new SaveManager.ScenarioFlagData { EventNo = eventNo, PhaseNo = phaseNo };
+                s.ProgressPhaseNo = progressPhaseNo;
                 if (seen != null) s.ScenarioFlag.TextId.Add(seen);
-            }, phase);
+            });
             TapThrough();
             var f = SaveManager.Instance.Game.ScenarioFlag;
             Assert.Equal(ids, string.Join(" ", f.TextId));
@@ -115,6 +110,21 @@ namespace UnityGame.Tests
             Tap();
             Assert.Equal(1, plays);
             Assert.Equal(0, g.alpha);
+        }
+
+        [Fact]
+        public void ASecondStartOnTheSameSaveShowsTapStart()
+        {
+            Play();
+            GameController.Instance.SendStatus(GameStatus.GameOver);
+            Frames(2);
+            SaveManager.Reload();
+            Scenes.Boot();
+            EngineHost.Run(3.2f);
+            Assert.Equal(2, SaveManager.Instance.Game.ScenarioFlag.PhaseNo);
+            Assert.Equal(1, Get<CanvasGroup>("StartText").alpha);
+            Assert.Equal(new[] { "TAP", "START" }, new[] { Text("TextLeft"), Text("TextRight") });
+            Assert.Empty(EngineHost.Errors);
         }
 
         [Fact]
