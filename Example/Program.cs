@@ -125,6 +125,9 @@ namespace UnityGame.Example
                 if (rect) parts.Add("at " + rect.anchoredPosition);
                 lines.Add(Scenes.Path(go.transform) + ": " + string.Join(", ", parts));
             }
+            // The phone's own screen: the scheduled notifications and the store page last opened.
+            foreach (var n in Plugins.Notifications) lines.Add("notification " + n.Key + ": \"" + n.Value + "\"");
+            if (Plugins.LastReviewPage != null) lines.Add("store page: " + Plugins.LastReviewPage);
             return lines;
         }
     }

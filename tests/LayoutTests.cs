@@ -19,11 +19,7 @@ namespace UnityGame.Tests
         [InlineData(1080, 1440, 1, 800, 1600, 0, 850)]
         public void LayoutFitsTheScreenShape(int w, int h, float match, float header, float board, float footer, float close)
         {
-            Title(g =>
-            {
-                foreach (var o in EngineHost.Objects.Where(o => o.name == "ButtonClose")) o.GetRectTransform().anchoredPosition = new Vector2(0, 850);
-                Any("CanvasHud").GetComponent<CanvasScaler>().matchWidthOrHeight = 1;
-            }, w, h);
+            Title(null, w, h);
             Assert.Equal(match, Any("CanvasHud").GetComponent<CanvasScaler>().matchWidthOrHeight);
             Assert.Equal(header, R("Header").anchoredPosition.y);
             Assert.Equal(board, R("Board").sizeDelta.y);
