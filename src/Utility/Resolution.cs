@@ -4,7 +4,7 @@ namespace UnityGame.Utility
 
     public class Resolution : MonoBehaviour
     {
-        private const int FrateRate = 30;    // fps
+        private const int FrameRate = 30;    // fps
         public const float ScreenW = 1080.0f;    //デザインサイズ
         public const float ScreenH = 1920.0f;    //デザインサイズ
         /// <summary>
@@ -20,7 +20,7 @@ namespace UnityGame.Utility
 
             // vSync is turned off because targetFrameRate is ignored while vSync is on.
             QualitySettings.vSyncCount = 0;
-            Application.targetFrameRate = FrateRate;
+            Application.targetFrameRate = FrameRate;
         }
     }
 }

@@ -15,14 +15,14 @@ namespace UnityGame.App.View
                 var offset = AdUtility.GetDensity() * OffsetY;
                 // Converts the density-scaled offset from device pixels into the 1920-high design
                 // space.
-                var scale = 1920.0f / UnityGame.Utility.Resolution.DefaultHeight;
+                var scale = UnityGame.Utility.Resolution.ScreenH / UnityGame.Utility.Resolution.DefaultHeight;
                 var posY = scale * offset;
 
                 if (AdUtility.IsVerticallyLong())
                 {
                     // On tall screens the canvas matches width, so height scaling switches to the
                     // 1080-wide design size.
-                    scale = 1080.0f / UnityGame.Utility.Resolution.DefaultWidth;
+                    scale = UnityGame.Utility.Resolution.ScreenW / UnityGame.Utility.Resolution.DefaultWidth;
                     posY = scale * offset;
                     posY += AdUtility.ScalingWidth(102);    // Home Indicator
 
