@@ -51,7 +51,7 @@ namespace UnityGame.App.View
 
 			_TextAmount
 				.ObserveEveryValueChanged(a => a.text)
-				.Subscribe(Text => 
+				.Subscribe(_ => 
 				{
 					var index = _TextAmount.text.LastIndexOf("(");
 					if(index >= 0){

@@ -25,7 +25,7 @@ namespace UnityGame.App.View
             // Captured before any sort event can change the colour, so it can be restored later.
             _DefaultTextColor = _Text.color;
 
-            var interfaces = GetComponentInParent<IWeaponSelect>();
+            var weaponSelect = GetComponentInParent<IWeaponSelect>();
 
             // ThrottleFirst drops further clicks within 0.1 seconds of one that passed, so a
             // double tap sends a single sort request.
@@ -40,13 +40,13 @@ namespace UnityGame.App.View
             button?.Subscribe(
                 _ =>
                 {
-                    interfaces.OnSort(_SortType);
+                    weaponSelect.OnSort(_SortType);
                 }
             );
 
             // Every sort button hears every sort change: the selected one takes sprite 1 and white
             // text, all others fall back to sprite 0 and the colour captured in Awake.
-            interfaces.StreamSort()
+            weaponSelect.StreamSort()
                 .Where(type => type == _SortType)
                 .Subscribe(
                     _ =>
@@ -56,7 +56,7 @@ namespace UnityGame.App.View
                     }
                 );
 
-            interfaces.StreamSort()
+            weaponSelect.StreamSort()
                 .Where(type => type != _SortType)
                 .Subscribe(
                     _ =>

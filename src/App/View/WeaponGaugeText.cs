@@ -14,9 +14,9 @@ namespace UnityGame.App.View
             float defaultPosX = rect.anchoredPosition.x;
             var text = gameObject.GetText();
 
-            var c = Singleton<GameController>.Instance;
+            var game = Singleton<GameController>.Instance;
 
-            c.StreamWeaponGauge
+            game.StreamWeaponGauge
                 .Subscribe(
                     v =>
                     {

@@ -20,9 +20,9 @@ namespace UnityGame.App.View
             var rect = gameObject.GetRectTransform();
             var text = gameObject.GetText();
 
-            var c = Singleton<GameController>.Instance;
+            var game = Singleton<GameController>.Instance;
 
-            c.StreamWeaponGauge
+            game.StreamWeaponGauge
                 .Subscribe(
                     v =>
                     {
@@ -30,7 +30,7 @@ namespace UnityGame.App.View
                     }
                 );
 
-            c.StreamWeaponGauge
+            game.StreamWeaponGauge
                 .Where( v => v < 1 )
                 .Subscribe(
                     _ =>
@@ -47,7 +47,7 @@ namespace UnityGame.App.View
                     }
                 );
 
-            c.StreamWeaponGauge
+            game.StreamWeaponGauge
                 .Where( v => v >= 1 )
                 .Subscribe(
                     _ =>
