@@ -336,7 +336,7 @@ namespace UnityGame.App
         {
             var save = SaveManager.Instance.Game;
             var round = save.ScenarioFlag.Round;
-            var stageNo = SaveManager.Instance.Game.ScenarioFlag.StageNo;
+            var stageNo = save.ScenarioFlag.StageNo;
             var prevPhaseNo = save.ScenarioFlag.PhaseNo;
             var nowPhaseNo = this._PhaseNo;
 

@@ -12,8 +12,7 @@ namespace UnityGame.App.View
         {
             var text = gameObject.GetText();
 
-            IObservable<int> stream = Singleton<GameController>.Instance.StreamStageIndex;
-            stream.Subscribe(
+            Singleton<GameController>.Instance.StreamStageIndex.Subscribe(
                 v =>
                 {
                     // The stream index starts at zero while the text ids start at one.

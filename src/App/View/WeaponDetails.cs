@@ -144,7 +144,7 @@ namespace UnityGame.App.View
 
                             GetComponentsInChildren<SideContent>(true)
                                 .ToList()
-                                .ForEach( x => x.EndAnim( (UnityAction)(() =>
+                                .ForEach( x => x.EndAnim( () =>
                                 {
                                     // Each SideContent calls back on its own, so only the first
                                     // callback while still shown closes the popup; the later ones
@@ -157,7 +157,7 @@ namespace UnityGame.App.View
                                     _StreamWeapon.OnNext( null );
 
                                     _IsPlayingCloseAnim = false;
-                                }) ) );
+                                } ) );
                         }
                     }
                     break;
